@@ -77,7 +77,7 @@ public class Popwindows : MonoBehaviour {
     {
         // For example, myTimer 125.4 gives "2" and "05", shown as "2:05".
         string minutes = Mathf.Floor(myTimer / 60).ToString("0");
-        string seconds = (myTimer % 60).ToString("00");
+        string seconds = Mathf.Floor(myTimer % 60).ToString("00");
         timerTxt.text = minutes + ":" + seconds;
     }
 
