@@ -179,7 +179,7 @@ public class LevelManger : MonoBehaviour
 
 
     /// <summary>
-    /// File.Create truncates any existing file before the null check on data.
+    /// Writes a file beside the save first, so a failed write leaves the previous save whole.
     /// </summary>
     public void Save()
     {
@@ -188,7 +188,8 @@ public class LevelManger : MonoBehaviour
         {
             BinaryFormatter bf = new BinaryFormatter();
             // fileName is appended with no separator, so it must begin with one.
-            file = File.Create(Application.persistentDataPath + fileName);
+            string path = Application.persistentDataPath + fileName;
+            file = File.Create(path + ".tmp");
             if (data != null)
             {
                 data.setStars(Stars);
@@ -198,12 +199,15 @@ public class LevelManger : MonoBehaviour
 
                 // Serializes the current field values, which are copied into data just above.
                 bf.Serialize(file, data);
-
+                file.Close();
+                File.Delete(path);
+                File.Move(path + ".tmp", path);
             }
         }
         catch (Exception e)
         {
-            // Any failure is swallowed, and progress for this session is simply not written.
+            // A failure is reported, and progress for this session is not written.
+            print(e);
             return;
         }
         finally
@@ -281,17 +285,17 @@ public class LevelManger : MonoBehaviour
     }
     /// <summary>
     /// "Complete" holds the 1-based number of the level just played. Example: 3 unlocks Levels[3]
-    /// (level 4) and stores stars at Stars[2].
+    /// (level 4) and stores stars at Stars[2]. The last level unlocks nothing but keeps its stars.
     /// </summary>
     public void LevelCompleted(int star)
     {
-        if (currentLevel < TotalLevels)
+        int _complete = PlayerPrefs.GetInt("Complete");
+        if (_complete < TotalLevels)
         {
-            int _complete = PlayerPrefs.GetInt("Complete");
             Levels[_complete] = true;
-            Stars[_complete - 1] = star;
-            Save();
         }
+        Stars[_complete - 1] = star;
+        Save();
         SceneManager.LoadScene(SceneManager.GetActiveScene().name);
 
     }
@@ -305,9 +309,9 @@ public class LevelManger : MonoBehaviour
         {
             print(currentLevel);
             Levels[currentLevel] = true;
-            Stars[currentLevel-1] = star;
-            Save();
         }
+        Stars[currentLevel-1] = star;
+        Save();
         SceneManager.LoadScene(SceneManager.GetActiveScene().name);
 
     }

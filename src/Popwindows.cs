@@ -15,6 +15,7 @@ public class Popwindows : MonoBehaviour {
     public GameObject nativePnl;
     bool completed;
     bool gameEnd;
+    bool paused;
     public bool AdsTrig;
     public Text Cash;
     public Text timerTxt;
@@ -53,7 +54,7 @@ public class Popwindows : MonoBehaviour {
     {
         // Refreshed every frame so score changes saved to PlayerPrefs appear at once.
         Cash.text = PlayerPrefs.GetInt("PlayerScore").ToString();
-         if (!gameEnd)
+         if (!gameEnd && !paused)
         {
             if (myTimer > 0)
             {
@@ -140,8 +141,8 @@ public class Popwindows : MonoBehaviour {
 
     public void Pause()
     {
-        // Setting gameEnd also stops the countdown in Update; resume clears it.
-        gameEnd = true;
+        // Setting paused stops the countdown in Update; resume clears it.
+        paused = true;
         pausebtn.interactable = false;
         Invoke("PausewaitAnimation", 2f);
     }
@@ -201,7 +202,7 @@ public class Popwindows : MonoBehaviour {
 
     public void resume()
     {
-        gameEnd = false;
+        paused = false;
         pause.SetActive(false);
         pausebtn.interactable = true;
         Time.timeScale = 1;

@@ -46,6 +46,17 @@ public abstract class GameTest
 
     protected static void ToLevelSelect() => Run("send MainMenu play LevelSelect", "wait 0.1");
 
+    // Unlocks every level with Completed, one level a start, so the last level ends as the current one.
+    protected void UnlockAll()
+    {
+        for (int level = 1; level <= 6; level++)
+        {
+            Program.Start(data);
+            ToLevelSelect();
+            if (level < 6) Run("send LevelManger Completed 1", "wait 0.1");
+        }
+    }
+
     // Into a level as a player goes: its icon on level select, then the loading screen.
     protected static void Play(int level)
     {

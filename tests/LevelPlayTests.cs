@@ -81,6 +81,12 @@ public class LevelPlayTests : GameTest
         ToLevelSelect();
         Assert.True(LevelManger.ins.Levels[1]);
         Assert.Equal(3, LevelManger.ins.Stars[0]);
+
+        UnlockAll();
+        Play(2);
+        Run(Enumerable.Repeat("send Popwindows Destroy", 4).ToArray());
+        Run("wait 2.1", "send Popwindows next", "wait 0.1");
+        Assert.Equal(3, LevelManger.ins.Stars[1]);
     }
 
     [Fact]
@@ -99,6 +105,8 @@ public class LevelPlayTests : GameTest
 
         Run("send Popwindows restart", "wait 0.1");
         Assert.Equal("1:00", TextOf("Timer"));
+        Run("send Popwindows Pause", "send Popwindows Destroy", "send Popwindows Destroy", "send Popwindows Destroy", "wait 2.1");
+        Assert.True(Shown("Success"));
         Assert.StartsWith("OpenURL https://play.google.com/store/apps/details?id=", Run("send Popwindows Rate"));
         Run("send Popwindows back", "wait 0.1");
         Assert.Equal("MainMenu", Scene);

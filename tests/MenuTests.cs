@@ -142,5 +142,9 @@ public class MenuTests : GameTest
         Program.Start(data);
         ToLevelSelect();
         Assert.False(LevelManger.ins.Levels[1]);
+
+        UnlockAll();
+        Run("send LevelManger Completed 2", "wait 0.1");
+        Assert.Equal(2, LevelManger.ins.Stars[5]);
     }
 }
