@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 
 public class Loading : MonoBehaviour
 {
-    int levelNo;
+    int nextSceneIndex;
     void OnGUI()
     {
     }
@@ -14,14 +14,14 @@ public class Loading : MonoBehaviour
     {
         StartCoroutine(wait());
         // This is read before the one-second wait ends, so the coroutine sees it set.
-        levelNo = SceneManager.GetActiveScene().buildIndex;
+        nextSceneIndex = SceneManager.GetActiveScene().buildIndex;
         // Example: a Loading scene at build index 2 loads index 3.
-        levelNo++;
+        nextSceneIndex++;
     }
 
    IEnumerator wait()
     {
          yield return new WaitForSeconds(1.0f);
-        SceneManager.LoadScene(levelNo);
+        SceneManager.LoadScene(nextSceneIndex);
     }
 }

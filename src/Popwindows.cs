@@ -36,12 +36,12 @@ public class Popwindows : MonoBehaviour {
         Time.timeScale = 1;
         success.SetActive(false);
         pause.SetActive(false);
-        int argu;
+        int levelIndex;
         // CurrentLevel is stored 1-based and defaults to 1, so it is decremented to index
         // manger.Time. For example, level 3 reads Time[2].
-        argu = PlayerPrefs.GetInt("CurrentLevel", 1);
-        argu--;
-        myTimer = manger.Time[argu];
+        levelIndex = PlayerPrefs.GetInt("CurrentLevel", 1);
+        levelIndex--;
+        myTimer = manger.Time[levelIndex];
         Bulletstxt.text = manger.Bulletstxt.text;
         targettxt.text = manger.targettxt.text;
 
@@ -133,9 +133,9 @@ public class Popwindows : MonoBehaviour {
         LevelManger.ins.LevelCompleted(3);
 
         // Advances the stored level by one before returning to level select.
-        int argu = PlayerPrefs.GetInt("CurrentLevel");
-        argu++;
-            PlayerPrefs.SetInt("CurrentLevel",argu);
+        int level = PlayerPrefs.GetInt("CurrentLevel");
+        level++;
+            PlayerPrefs.SetInt("CurrentLevel",level);
             SceneManager.LoadScene ("LevelSelect");
 	}
 
@@ -212,10 +212,10 @@ public class Popwindows : MonoBehaviour {
 
     public void ScoreCounter()
     {
-        int argu = PlayerPrefs.GetInt("PlayerScore");
+        int score = PlayerPrefs.GetInt("PlayerScore");
         // Each win adds 500. For example, 1000 becomes 1500.
-        argu = argu + 500;
-        PlayerPrefs.SetInt("PlayerScore", argu);
+        score = score + 500;
+        PlayerPrefs.SetInt("PlayerScore", score);
         TotalScore.text = PlayerPrefs.GetInt("PlayerScore").ToString();
     }
 
