@@ -19,7 +19,6 @@ public class MainMenu : MonoBehaviour
     {
         Exit.SetActive(false);
         Rate.SetActive(false);
-        Rate.SetActive(false);
 
         // A second copy still hides its panels above but skips orientation and time scale setup.
         if (instance == null)
